@@ -1,0 +1,144 @@
+using System;
+using System.Drawing.Imaging;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace IXVONO.PhotoController.Filter
+{
+    /// <summary>
+    /// Contains helper methods for manipulating an image at the pixel level.
+    /// </summary>
+    internal class ImageHelper
+    {
+        /// <summary>
+        /// Integer mean of R, G and B, ignoring alpha. For example, (255, 0, 1) gives 256 / 3 = 85.
+        /// </summary>
+        public static int brightness(Int32 ARGB)
+        {
+            System.Drawing.Color c = System.Drawing.Color.FromArgb(ARGB);
+            int iBrightness = (c.R + c.G + c.B) / 3;
+            return iBrightness;
+        }
+
+        /// <param name="b">The image to process</param>
+        /// <param name="m">A convolution matrix</param>
+        /// <returns>Newly created image with convolution matrix applied</returns>
+        /// <remarks>
+        /// This is a LockBits / pointer implementation of the image convolution
+        /// function.
+        /// </remarks>
+        public static Bitmap ConvertMatrix(Bitmap b, ConvMatrix m, Rectangle drawArea)
+        {
+            return ConvertMatrix(b, m, drawArea, null);
+        }
+
+
+        /// <summary>
+        /// Changes b in place and returns the same instance. A Factor of zero returns b untouched,
+        /// since it would otherwise be a divisor.
+        /// </summary>
+        public static Bitmap ConvertMatrix(Bitmap b, ConvMatrix m, Rectangle drawArea, PercentageHandler handler)
+        {
+            if (0 == m.Factor)
+                return b;
+
+            // Reads come from this copy, so every weighted sum sees unfiltered neighbours rather
+            // than pixels already written in this pass.
+            Bitmap bSrc = new Bitmap(b);
+
+            BitmapData bmData = b.LockBits(new Rectangle(0, 0, b.Width, b.Height),
+                                           ImageLockMode.ReadWrite,
+                                           PixelFormat.Format32bppArgb);
+
+            BitmapData bmSrc = bSrc.LockBits(new Rectangle(0, 0, bSrc.Width, bSrc.Height),
+                                             ImageLockMode.ReadOnly,
+                                             PixelFormat.Format32bppArgb);
+
+            int stride = bmData.Stride;
+            int stride2 = stride * 2;
+            IntPtr Scan0 = bmData.Scan0;
+            IntPtr SrcScan0 = bmSrc.Scan0;
+
+            unsafe
+            {
+                byte* p = (byte*)(void*)Scan0;
+                byte* pSrc = (byte*)(void*)SrcScan0;
+
+                // Bytes left over at the end of each row once the pixels are walked, so both
+                // pointers land on the next row start.
+                int nOffset = stride - b.Width * sizeof(PixelData);
+
+                int nPixel = 0;
+                // Both loops stop two short of Bottom and Right because the kernel reads two rows
+                // and two columns ahead of pSrc. The pixel written is the centre one, at +4 bytes
+                // and +stride.
+                for (int y = drawArea.Y; y < (drawArea.Bottom - 2); ++y)
+                {
+                    for (int x = drawArea.X; x < (drawArea.Right - 2); ++x)
+                    {
+                        // In 32bpp ARGB memory the bytes of a pixel run blue, green, red, alpha,
+                        // four per pixel. So +2, +6 and +10 are the red bytes of three adjacent
+                        // pixels, and +1/+5/+9 and +0/+4/+8 are green and blue. Alpha is left as
+                        // copied.
+                        nPixel = (int)((((*(byte*)(pSrc + 2)) * m.TopLeft) +
+                            ((*(byte*)(pSrc + 6)) * m.TopMid) +
+                            ((*(byte*)(pSrc + 10)) * m.TopRight) +
+                            (pSrc[2 + stride] * m.MidLeft) +
+                            (pSrc[6 + stride] * m.Pixel) +
+                            (pSrc[10 + stride] * m.MidRight) +
+                            (pSrc[2 + stride2] * m.BottomLeft) +
+                            (pSrc[6 + stride2] * m.BottomMid) +
+                            (pSrc[10 + stride2] * m.BottomRight)) / m.Factor) + m.Offset;
+
+                        p[6 + stride] = Helper.IntToByte(nPixel);
+
+                        nPixel = (int)((((*(byte*)(pSrc + 1)) * m.TopLeft) +
+                            ((*(byte*)(pSrc + 5)) * m.TopMid) +
+                            ((*(byte*)(pSrc + 9)) * m.TopRight) +
+                            (pSrc[1 + stride] * m.MidLeft) +
+                            (pSrc[5 + stride] * m.Pixel) +
+                            (pSrc[9 + stride] * m.MidRight) +
+                            (pSrc[1 + stride2] * m.BottomLeft) +
+                            (pSrc[5 + stride2] * m.BottomMid) +
+                            (pSrc[9 + stride2] * m.BottomRight)) / m.Factor) + m.Offset;
+
+                        p[5 + stride] = Helper.IntToByte(nPixel);
+
+                        nPixel = (int)((((*pSrc) * m.TopLeft) +
+                            ((*(byte*)(pSrc + 4)) * m.TopMid) +
+                            ((*(byte*)(pSrc + 8)) * m.TopRight) +
+                            (pSrc[0 + stride] * m.MidLeft) +
+                            (pSrc[4 + stride] * m.Pixel) +
+                            (pSrc[8 + stride] * m.MidRight) +
+                            (pSrc[0 + stride2] * m.BottomLeft) +
+                            (pSrc[4 + stride2] * m.BottomMid) +
+                            (pSrc[8 + stride2] * m.BottomRight)) / m.Factor) + m.Offset;
+
+                        p[4 + stride] = Helper.IntToByte(nPixel);
+
+                        p += 4;
+                        pSrc += 4;
+                    }
+
+                    p += nOffset;
+                    pSrc += nOffset;
+
+                    // The percentage is y relative to drawArea.Bottom - 2, so a draw area starting
+                    // below row 0 reports a first value above zero.
+                    if (handler != null)
+                        handler((int)((y / (double)(drawArea.Bottom - 2)) * 100.0));
+                }
+            }
+
+            // Both bitmaps are unlocked before the copy is disposed.
+            b.UnlockBits(bmData);
+            bSrc.UnlockBits(bmSrc);
+            bSrc.Dispose();
+
+            return b;
+        }
+
+       
+
+    }
+}

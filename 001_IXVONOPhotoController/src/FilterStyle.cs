@@ -1,0 +1,105 @@
+using System;
+
+namespace IXVONO.PhotoController
+{
+	/// <summary>枚举 过滤器样式</summary>
+	[Serializable]
+	public enum FilterStyle
+	{
+		///<summary>原始</summary>
+		None=0, 
+		///<summary>平滑</summary>
+		Smooth, 
+		///<summary>模糊</summary>
+		GaussianBlur, 
+		///<summary>雾化</summary>
+		MeanRemoval, 		
+		///<summary>锐化</summary>
+		Sharpen,	
+		///<summary>正浮雕</summary>
+		Emboss, 
+		///<summary>反浮雕</summary>
+		Engrave, 
+		///<summary>锐利化</summary>
+		EdgeDetectSobel, 
+		///<summary>光辉边缘</summary>
+		EdgeDetectPrewitt, 
+		///<summary>强化边缘</summary>
+		EdgeDetectKirsh, 
+		///<summary>强烈边缘</summary>
+		EdgeDetectRoberts,
+		///<summary>少量边缘</summary>
+		EdgeDetectFreiChen,
+		///<summary>边缘</summary>
+		EdgeDetectDifference,
+
+		///<summary>晶莹</summary>
+		Diffuse,	
+		///<summary>玻璃框</summary>
+		GlassBorder,
+		///<summary>抖动</summary>
+		Dither, 
+		///<summary>马赛克</summary>
+		Mosaic,
+		///<summary>波动</summary>
+		Water,
+		///<summary>池水</summary>
+		WaterRipple,
+		///<summary>怀旧色</summary>
+		Sepia, 
+		///<summary>高对比</summary>
+		Contrast,
+		///<summary>提高</summary>
+		Lightness,
+		///<summary>降低</summary>
+		Darkness,
+		///<summary>杂点</summary>
+		Noise, 
+		///<summary>模糊</summary>
+		DeepBlur,
+		///<summary>层次化</summary>
+		Solarize,
+		///<summary>漩涡</summary>
+		Twirl,
+		///<summary>错切</summary>
+		Shear,
+		///<summary>健康</summary>
+		Invert,
+		///<summary>黑白</summary>
+		BlackWhite,
+		///<summary>素描</summary>
+		GrayScale, 
+		///<summary>灰色</summary>
+		Grey, 
+
+		///<summary>调整 HSL</summary>
+		HSLAdjust, 
+		///<summary>调整灰度</summary>
+		GammaAdjust, 
+		///<summary>球体</summary>
+		Sphere,
+		///<summary>大理石</summary>
+		Marble,
+		///<summary>震动</summary>
+		Shake,
+		///<summary>波形</summary>
+		BombWave,
+		///<summary>油画化</summary>
+		Oil, 
+		///<summary>去除红眼</summary>
+		RedEye, 
+		///<summary>分散像素</summary>
+		Spread, 
+		///<summary>风化化</summary>
+		Wind,
+
+		///<summary>自动颜色增强</summary>
+		AutoColorEnhance,
+		///<summary>水平模糊</summary>
+		LinearBlur,
+		///<summary>中心模糊</summary>
+		ZoomBlur,
+		///<summary>改进中心模糊</summary>
+		RadialBlur
+	}
+}
