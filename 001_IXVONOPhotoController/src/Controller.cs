@@ -1424,7 +1424,9 @@ namespace IXVONO.PhotoController
             myEncoderParameter.Dispose();
             CompParam.Dispose();
             EncParams.Dispose();
-            return (Image)oldImage.Clone();
+            // The encoded image is handed back; the working image is left as it is.
+            newStream.Position = 0;
+            return Image.FromStream(newStream);
         }
 
         /// <summary>

@@ -100,6 +100,10 @@ namespace IXVONO.PhotoController
 		///<summary>中心模糊</summary>
 		ZoomBlur,
 		///<summary>改进中心模糊</summary>
-		RadialBlur
+		RadialBlur,
+		///<summary>光晕</summary>
+		Glow,
+		///<summary>从左到右</summary>
+		LeftToRight
 	}
 }

@@ -64,9 +64,9 @@ namespace IXVONO.PhotoController.Filter
                 byte* p = (byte*)(void*)Scan0;
                 byte* pSrc = (byte*)(void*)SrcScan0;
 
-                // Bytes left over at the end of each row once the pixels are walked, so both
-                // pointers land on the next row start.
-                int nOffset = stride - b.Width * sizeof(PixelData);
+                // Bytes left over at the end of each row once the pixels are walked (two short of
+                // the width), so both pointers land on the next row start.
+                int nOffset = stride - (b.Width - 2) * sizeof(PixelData);
 
                 int nPixel = 0;
                 // Both loops stop two short of Bottom and Right because the kernel reads two rows
@@ -138,7 +138,56 @@ namespace IXVONO.PhotoController.Filter
             return b;
         }
 
-       
+        /// <summary>
+        /// Edge detection for the edge filters. For each channel of each DrawArea pixel, every
+        /// 3x3 kernel (row by row) is applied to the source neighbourhood, where neighbours outside
+        /// the image repeat the edge pixel. The result is the root of the summed squared responses,
+        /// or with compass set the largest absolute response, so flat areas become black. Alpha is
+        /// kept.
+        /// </summary>
+        public static unsafe void EdgeDetect(BaseFilter filter, float[][] kernels, bool compass)
+        {
+            Rectangle area = filter.DrawArea;
+            int maxX = filter.Bounds.Width - 1;
+            int maxY = filter.Bounds.Height - 1;
+            int[] around = new int[9];
+            for (int y = area.Top; y < area.Bottom; y++)
+            {
+                PixelData* dp = filter.getDestPixel(area.Left, y);
+                for (int x = area.Left; x < area.Right; x++)
+                {
+                    for (int i = 0; i < 9; i++)
+                    {
+                        around[i] = filter.getSourcePixel(ImageMath.clamp(x + i % 3 - 1, 0, maxX),
+                                                          ImageMath.clamp(y + i / 3 - 1, 0, maxY))->ARGB;
+                    }
+                    int argb = around[4] & unchecked((int)0xFF000000);
+                    for (int shift = 0; shift < 24; shift += 8)
+                    {
+                        double magnitude = 0;
+                        foreach (float[] kernel in kernels)
+                        {
+                            double sum = 0;
+                            for (int i = 0; i < 9; i++)
+                            {
+                                sum += kernel[i] * ((around[i] >> shift) & 0xFF);
+                            }
+                            if (compass)
+                                magnitude = Math.Max(magnitude, Math.Abs(sum));
+                            else
+                                magnitude += sum * sum;
+                        }
+                        if (!compass)
+                            magnitude = Math.Sqrt(magnitude);
+                        argb |= Helper.IntToByte((int)magnitude) << shift;
+                    }
+                    dp->ARGB = argb;
+                    dp++;
+                }
 
+                if (filter.PercentageChangedHandler != null)
+                    filter.PercentageChangedHandler((y - area.Top + 1) * 100 / area.Height);
+            }
+        }
     }
 }
