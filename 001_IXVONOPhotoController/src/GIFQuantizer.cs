@@ -47,6 +47,7 @@ namespace IXVONO.PhotoController
 
 			Bitmap copy = new Bitmap(width, height, PixelFormat.Format32bppArgb);
 			Bitmap output = new Bitmap(width, height, PixelFormat.Format8bppIndexed);
+			output.SetResolution(source.HorizontalResolution, source.VerticalResolution);
 			using (Graphics g = Graphics.FromImage(copy))
 			{
 				g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
