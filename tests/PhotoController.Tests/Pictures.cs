@@ -1,6 +1,10 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 using IXVONO.PhotoController;
+using Xunit;
+
+// libgdiplus and cairo crash when several threads draw at once, so the test classes run one by one.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PhotoController.Tests
 {
