@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IXVONO.PhotoController;
@@ -10,13 +9,12 @@ namespace PhotoControllerDemo
 	public class frmMain : Form
 	{
 
-		private IContainer components;
 		private MenuStrip menuMain;
 		private ToolStripMenuItem mnuFile;
 		private ToolStripMenuItem mnuOpen;
 		private ToolStripMenuItem mnuFilter;
 		/// <summary>
-		/// Internal so code in the same assembly can see what is shown and what is enabled.
+		/// Internal so the demo's test can read what is shown and what is enabled.
 		/// </summary>
 		internal ToolStripMenuItem mnuRadialBlur;
 		internal PictureBox picImage;
@@ -24,10 +22,6 @@ namespace PhotoControllerDemo
 		private Controller controller;
 		protected override void Dispose(bool disposing)
 		{
-			if ((disposing & ((components != null))))
-			{
-				components.Dispose();
-			}
 			if (disposing && controller != null)
 			{
 				controller.Dispose();
