@@ -15,7 +15,6 @@ namespace IXVONO.PhotoController.Filter
 		private BitmapData _sourceData;
 		private BitmapData _destData;
 		private Rectangle _bounds;
-		private Rectangle _drawArea;
 		private PercentageHandler _percentageChangedHandler;
 		private Random _randomProvider = new Random();
 
@@ -35,7 +34,7 @@ namespace IXVONO.PhotoController.Filter
 		/// <summary>获取过滤器处理的区域，即整个图像</summary>
 		protected internal Rectangle DrawArea
 		{
-			get { return this._drawArea; }
+			get { return this._bounds; }
 		}
 
 		/// <summary>获取或设置进度处理程序，设置后过滤器按进度调用它</summary>
@@ -74,7 +73,6 @@ namespace IXVONO.PhotoController.Filter
 			this._sourceBitmap = bitmap;
 			this._destBitmap = (Bitmap)bitmap.Clone();
 			this._bounds = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
-			this._drawArea = this._bounds;
 			this._sourceData = this._sourceBitmap.LockBits(this._bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 			this._destData = this._destBitmap.LockBits(this._bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 		}

@@ -12,14 +12,14 @@ namespace IXVONO.PhotoController.Filter
 		/// Contrast level in percent. Each channel is pushed away from mid grey by the factor
 		/// ((100 + level) / 100)², so 30 gives 1.69.
 		/// </summary>
-		private int level = 30;
+		private const int level = 30;
+		private static readonly double factor = Math.Pow((100 + level) / 100.0, 2);
 
 		/// <summary>转换颜色</summary>
 		/// <param name="oldColor">原始颜色</param>
 		/// <param name="newColor">新颜色</param>
 		protected override void transformColor(Color oldColor, out Color newColor)
 		{
-			double factor = Math.Pow((100 + level) / 100.0, 2);
 			newColor = Color.FromArgb(oldColor.A,
 				Helper.IntToByte((int)((oldColor.R - 127.5) * factor + 127.5)),
 				Helper.IntToByte((int)((oldColor.G - 127.5) * factor + 127.5)),
