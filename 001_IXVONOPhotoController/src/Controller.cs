@@ -354,8 +354,12 @@ namespace IXVONO.PhotoController
                 myBitmap = new Bitmap(oldImage.Width, oldImage.Height, oldImage.PixelFormat);
             }
             // Copying the resolution lets DrawImageUnscaled, which sizes by physical dimensions,
-            // draw the source at one pixel per pixel.
-            myBitmap.SetResolution(oldImage.HorizontalResolution, oldImage.VerticalResolution);
+            // draw the source at one pixel per pixel. A source that reads 0 dpi (libgdiplus gives
+            // this to new bitmaps and to files that state none) gets 96 dpi, as GDI+ gives it.
+            if (oldImage.HorizontalResolution == 0 || oldImage.VerticalResolution == 0)
+                myBitmap.SetResolution(96, 96);
+            else
+                myBitmap.SetResolution(oldImage.HorizontalResolution, oldImage.VerticalResolution);
             Graphics myGx = Graphics.FromImage(myBitmap);
             this.InitGraphics(ref myGx);
             myGx.DrawImageUnscaled(oldImage, new Point(0, 0));

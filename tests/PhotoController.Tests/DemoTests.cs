@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using PhotoControllerDemo;
 using Xunit;
@@ -12,9 +11,10 @@ namespace PhotoController.Tests
         [Fact]
         public void OpenThenRadialBlurShowsAChangedPictureOfTheSameSize()
         {
-            string path = Path.Combine(Path.GetTempPath(), "pc-demo-" + Guid.NewGuid().ToString("N") + ".png");
-            using (var picture = Pictures.Quadrants())
-                picture.Save(path, ImageFormat.Png);
+            // A JPEG that the library wrote: libgdiplus reads it back as 0 dpi.
+            string path = Path.Combine(Path.GetTempPath(), "pc-demo-" + Guid.NewGuid().ToString("N") + ".jpg");
+            using (var c = Pictures.Load(Pictures.Quadrants()))
+                c.Save(path, 80);
             try
             {
                 using (var form = new frmMain())

@@ -165,6 +165,12 @@ namespace PhotoController.Tests
                 Assert.Equal(87, grayScale[5, 5].R);
                 c.Reset();
                 Assert.Equal(93, Pictures.Pixels(c.Filter(FilterStyle.Grey))[5, 5].R);
+
+                // Solarize inverts a colour whose red byte is under 128 and keeps the others opaque.
+                c.Reset();
+                var solarized = Pictures.Pixels(c.Filter(FilterStyle.Solarize));
+                Assert.Equal(Color.FromArgb(255, 225, 165, 35), solarized[100, 5]);
+                Assert.Equal(before[5, 5], solarized[5, 5]);
             }
         }
 

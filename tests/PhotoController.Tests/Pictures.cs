@@ -18,8 +18,6 @@ namespace PhotoController.Tests
         public static Bitmap Quadrants(bool transparentCorner = false)
         {
             var bmp = new Bitmap(Size, Size, PixelFormat.Format32bppArgb);
-            // libgdiplus gives new bitmaps 0 dpi, which Controller's SetResolution refuses.
-            bmp.SetResolution(96, 96);
             using (var g = Graphics.FromImage(bmp))
             {
                 g.Clear(Color.FromArgb(200, 40, 40));

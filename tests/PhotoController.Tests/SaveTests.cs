@@ -65,23 +65,19 @@ namespace PhotoController.Tests
         }
 
         [Fact]
-        public void JpegAndTiffFilesReloadAtTheSameSizeAndAWrongExtensionIsRefused()
+        public void JpegAndTiffFilesReopenAtTheSameSizeAndAWrongExtensionIsRefused()
         {
             using (var c = Pictures.Load(Pictures.Quadrants()))
             {
                 string jpg = Path.Combine(dir, "a.jpg"), tif = Path.Combine(dir, "a.tif");
                 c.Save(jpg, 80);
                 c.Save(tif, CompressionType.CompressionLZW);
-                using (var j = Image.FromFile(jpg))
-                {
-                    Assert.Equal(ImageFormat.Jpeg, j.RawFormat);
-                    Assert.Equal(Pictures.Size, j.Width);
-                }
-                using (var t = Image.FromFile(tif))
-                {
-                    Assert.Equal(ImageFormat.Tiff, t.RawFormat);
-                    Assert.Equal(Pictures.Size, t.Height);
-                }
+                using (var j = Image.FromFile(jpg)) Assert.Equal(ImageFormat.Jpeg, j.RawFormat);
+                using (var t = Image.FromFile(tif)) Assert.Equal(ImageFormat.Tiff, t.RawFormat);
+                // Reopened as File > Open does; libgdiplus reads both files as 0 dpi.
+                foreach (string path in new[] { jpg, tif })
+                    using (var reopened = new Controller(path))
+                        Assert.Equal(new Size(Pictures.Size, Pictures.Size), new Size(reopened.Width, reopened.Height));
                 Assert.Throws<PhotoControllerException>(() => c.Save(Path.Combine(dir, "a.png"), 80));
             }
         }
@@ -105,7 +101,6 @@ namespace PhotoController.Tests
         public void VersionAndTrialMark()
         {
             var white = new Bitmap(200, 100);
-            white.SetResolution(96, 96);
             using (var g = Graphics.FromImage(white)) g.Clear(Color.White);
             using (var c = new Controller(white))
             {

@@ -23,13 +23,13 @@ namespace IXVONO.PhotoController.Filter
         }
         protected override void transformColor(Color oldColor, out Color newColor)
         {
-            // Works on the whole packed ARGB integer, so the level subtracts from the blue byte
-            // and can borrow into the other channels.
-            int ret = oldColor.ToArgb()- level;
+            // Works on the packed RGB value without its alpha byte, so the level subtracts from
+            // the blue byte and can borrow into green and red; the source alpha is kept.
+            int ret = (oldColor.ToArgb() & MAX_Z) - level;
             // Values below half of MAX_Z are reflected around MAX_Z; values above are kept as they
             // are.
             int value = (ret < MAX_Z / 2.0) ? (MAX_Z - ret) : ret;
-            newColor = Color.FromArgb(value);
+            newColor = Color.FromArgb(oldColor.A, Color.FromArgb(value));
         }
         public override string ToString()
         {
