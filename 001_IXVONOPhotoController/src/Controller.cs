@@ -331,7 +331,8 @@ namespace IXVONO.PhotoController
 
                 writeCopyright = true;
                 // Only oldImage is stamped, so _oldImage stays unmarked and Reset stamps again
-                // from a clean copy.
+                // from a clean copy. The unstamped working image is released first.
+                oldImage.Dispose();
                 oldImage = (Image)newBitmap.Clone();
                 newBitmap.Dispose();
             }
@@ -491,9 +492,10 @@ namespace IXVONO.PhotoController
                     _oldImage.Dispose();
                 }
                 // Images from Image.FromStream need their stream kept open for their whole
-                // lifetime, so the caller must not close it while this controller holds them.
+                // lifetime, so the caller must not close it while this controller holds them. The
+                // stream is decoded once; a second decode would start where the first one stopped.
                 oldImage = Image.FromStream(stream);
-                _oldImage = Image.FromStream(stream);
+                _oldImage = (Image)oldImage.Clone();
                 writeCopyright = false;
                 oldPixelFormat = oldImage.PixelFormat;
                 this.InitBitmap();
@@ -517,6 +519,7 @@ namespace IXVONO.PhotoController
             checkDispose();
             // Discards all edits: the working image becomes a fresh clone of the loaded one, and
             // the trial mark is applied again.
+            oldImage.Dispose();
             oldImage = (Image)_oldImage.Clone();
             writeCopyright = false;
             this.InitBitmap();
@@ -577,6 +580,7 @@ namespace IXVONO.PhotoController
             // The whole source rectangle is stretched to the new size, so a different aspect ratio
             // distorts the picture.
             gx1.DrawImage(oldImage, new Rectangle(0, 0, width, height), imageRect(), GraphicsUnit.Pixel);//重新绘制图片 
+            oldImage.Dispose();
             oldImage = (Image)newBitmap.Clone();
             gx1.Dispose();
             newBitmap.Dispose();
@@ -631,7 +635,7 @@ namespace IXVONO.PhotoController
             }
             else if (angle < 0)
             {
-                angle += 360;
+                angle = (angle % 360 + 360) % 360;
             }
 
             if (angle == 0)
@@ -720,6 +724,7 @@ namespace IXVONO.PhotoController
             gx1.DrawImageUnscaled(oldImage, 0, 0, width, height);
             gx1.Transform.Dispose();
             gx1.Dispose();
+            oldImage.Dispose();
             oldImage = (Image)newBitmap.Clone();
             newBitmap.Dispose();
             return (Image)oldImage.Clone();
@@ -790,6 +795,7 @@ namespace IXVONO.PhotoController
             this.InitGraphics(ref gx1);
             Rectangle rectDestination = new Rectangle(0, 0, width, height);
             gx1.DrawImage(oldImage, rectDestination, x1, y1, width, height, GraphicsUnit.Pixel);
+            oldImage.Dispose();
             oldImage = (Image)newBitmap.Clone();
             gx1.Dispose();
             newBitmap.Dispose();
@@ -832,6 +838,7 @@ namespace IXVONO.PhotoController
             this.InitGraphics(ref gx);
             DrawImageOnCanvas(anchor, gx, height, width);
 
+            oldImage.Dispose();
             oldImage = (Image)newBitmap.Clone();
             gx.Dispose();
             newBitmap.Dispose();
@@ -862,6 +869,7 @@ namespace IXVONO.PhotoController
             // (x, y) is where the old top-left corner lands on the new canvas; negative values cut
             // off the left or top.
             gx.DrawImage(oldImage, point1.X, point1.Y, imageRect(), GraphicsUnit.Pixel);
+            oldImage.Dispose();
             oldImage = (Image)newBitmap.Clone();
             gx.Dispose();
             newBitmap.Dispose();
@@ -1118,7 +1126,9 @@ namespace IXVONO.PhotoController
                                   GraphicsUnit.Pixel, imageAttributes);
             imageAttributes.Dispose();
             graph.Dispose();
+            oldImage.Dispose();
             oldImage = (Image)myBitmap.Clone();
+            myBitmap.Dispose();
             return (Image)oldImage.Clone();
         }
         #endregion
@@ -1381,30 +1391,36 @@ namespace IXVONO.PhotoController
                     mimeType = "image/tiff";
                     break;
                 case PhotoFormat.Gif:
+                    // The image that a quantizer replaces is released.
+                    Image quantizedFrom = oldImage;
                     if (compressionType == CompressionType.GifOctreeQuantizer)
                     {
                         if (quality < 2) quality = 2;
                         if (quality > 255) quality = 255;
                         GIFOctreeQuantizer octree = new GIFOctreeQuantizer(quality, 8, transparencyColor);
                         oldImage = octree.Quantize(oldImage, oldPixelFormat);
+                        quantizedFrom.Dispose();
                         return (Image)oldImage.Clone();
                     }
                     else if (compressionType == CompressionType.GifWebSafe)
                     {
                         GIFPaletteQuantizer palettizer = new GIFPaletteQuantizer(GIFPaletteQuantizer.GeneratePalette(216), transparent, transparencyColor);
                         oldImage = palettizer.Quantize(oldImage, oldPixelFormat);
+                        quantizedFrom.Dispose();
                         return (Image)oldImage.Clone();
                     }
                     else if (compressionType == CompressionType.GifStandard256)
                     {
                         GIFPaletteQuantizer palettizer = new GIFPaletteQuantizer(GIFPaletteQuantizer.GeneratePalette(256));
                         oldImage = palettizer.Quantize(oldImage, oldPixelFormat);
+                        quantizedFrom.Dispose();
                         return (Image)oldImage.Clone();
                     }
                     else if (compressionType == CompressionType.GifAdaptive)
                     {
                         GIFPaletteQuantizer palettizer = new GIFPaletteQuantizer(GIFPaletteQuantizer.Adaptive(oldImage), transparent, transparencyColor);
                         oldImage = palettizer.Quantize(oldImage, oldPixelFormat);
+                        quantizedFrom.Dispose();
                         return (Image)oldImage.Clone();
                     }
                     else
@@ -1495,6 +1511,7 @@ namespace IXVONO.PhotoController
             Graphics g = Graphics.FromImage(newImg);
             this.InitGraphics(ref g);
             g.DrawImage(oldImage, imageRect(), 0, 0, this.Width, this.Height, GraphicsUnit.Pixel, atr);
+            oldImage.Dispose();
             oldImage = (Image)newImg.Clone();
             g.Dispose();
             atr.Dispose();
@@ -1655,7 +1672,10 @@ namespace IXVONO.PhotoController
             filter.ApplyFilter();
             filter.Close();
             // DestBitmap itself becomes the working image without a clone; the caller still
-            // receives a clone.
+            // receives a clone. The copy handed to the filter and the old working image are
+            // released.
+            newBmp.Dispose();
+            this.oldImage.Dispose();
             this.oldImage = filter.DestBitmap;
             return (Image)oldImage.Clone();
         }
@@ -1673,8 +1693,10 @@ namespace IXVONO.PhotoController
             Bitmap newBmp = this.CopyImage();
             IXVONO.PhotoController.Border.BitmapBorder newOne = new IXVONO.PhotoController.Border.BitmapBorder(newBmp, builder);
             // Cloned before newOne is disposed, so the stored image is a separate copy from the
-            // border's result.
+            // border's result. The image it replaces is released.
+            Image replaced = this.oldImage;
             this.oldImage = (Image)newOne.Apply().Clone();
+            replaced.Dispose();
             newBmp.Dispose();
             newOne.Dispose();
             return (Image)oldImage.Clone();
@@ -1692,9 +1714,13 @@ namespace IXVONO.PhotoController
             checkDispose();
             Bitmap bmp = this.CopyImage();
             FeatherHelper helper = new FeatherHelper(builder, bmp);
-            // Cloned before helper is disposed, as in SetBorder.
-            this.oldImage = (Image)helper.DoFeather().Clone();
+            // DoFeather hands back a clone that this controller owns, so it outlives the helper.
+            // The image it replaces and the copy given to the helper are released.
+            Image replaced = this.oldImage;
+            this.oldImage = helper.DoFeather();
+            replaced.Dispose();
             helper.Dispose();
+            bmp.Dispose();
             return (Image)oldImage.Clone();
         }
         #endregion

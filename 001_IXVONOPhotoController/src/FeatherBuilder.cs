@@ -481,6 +481,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillClosedCurve(br,pt,fillmode,tension);
 			}
+			br.Dispose();
 		}
 		g.Dispose();
 	}
@@ -509,6 +510,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillClosedCurve(br,pt,fillmode,tension);
 			}
+			br.Dispose();
 		}
 		g.Dispose();
 	}
@@ -559,6 +561,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillEllipse(br,x,y,width,height);
 			}
+			br.Dispose();
 		}
 		
 		g.Dispose();
@@ -588,6 +591,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillEllipse(br,x,y,width,height);
 			}
+			br.Dispose();
 		}
 		g.Dispose();
 	}
@@ -623,11 +627,13 @@ public sealed class FeatherBuilder : IDisposable
 					tpath = new GraphicsPath(pts,path.PathTypes,FillMode.Winding);
 					tpath.CloseAllFigures();
 					g.FillPath(br,tpath);
+					tpath.Dispose();
 				}
 				else
 				{
 					g.FillPath(br,path);
 				}
+				br.Dispose();
 			}
 			
 			g.Dispose();
@@ -681,6 +687,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillPolygon(br,points,fillmode);
 			}
+			br.Dispose();
 		}
 		
 		g.Dispose();
@@ -712,6 +719,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillPolygon(br,points,fillmode);
 			}
+			br.Dispose();
 		}
 		
 		g.Dispose();
@@ -764,6 +772,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillRectangle(br,x,y,width,height);
 			}
+			br.Dispose();
 		}
 		
 		g.Dispose();
@@ -796,6 +805,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillRectangle(br,x,y,width,height);
 			}
+			br.Dispose();
 		}
 		
 		g.Dispose();
@@ -836,6 +846,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillRectangles(br,rects);
 			}
+			br.Dispose();
 		}
 		
 		g.Dispose();
@@ -873,6 +884,7 @@ public sealed class FeatherBuilder : IDisposable
 			{
 				g.FillRectangles(br,rects);
 			}
+			br.Dispose();
 		}
 		
 		g.Dispose();

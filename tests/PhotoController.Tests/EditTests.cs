@@ -124,10 +124,19 @@ namespace PhotoController.Tests
                 var before = Pictures.Pixels(c.Image);
                 var builder = new BorderBuilder();
                 builder.Length = 6;
+                // A comb brush made earlier does not reach a border drawn with another brush.
+                var comb = BorderBuilder.CreateCombBrush(4);
                 var after = Pictures.Pixels(c.SetBorder(builder));
                 foreach (var p in new[] { new Point(60, 2), new Point(S - 3, 30), new Point(60, S - 3), new Point(2, 30) })
                     Assert.Equal(Color.Black.ToArgb(), after[p.X, p.Y].ToArgb());
                 Assert.Equal(before[20, 20], after[20, 20]);
+
+                // The comb brush itself adds a second pass twice as deep as Length.
+                c.Reset();
+                comb.CenterColor = Color.White;
+                comb.SurroundColors = new[] { Color.White };
+                builder.Brush = comb;
+                Assert.Equal(Color.White.ToArgb(), Pictures.Pixels(c.SetBorder(builder))[60, 9].ToArgb());
             }
         }
 

@@ -24,6 +24,10 @@ namespace PhotoController.Tests
                         Color b = before[x, y], a = after[x, y];
                         Assert.Equal(Color.FromArgb(b.A, gamma(b.R), gamma(b.G), gamma(b.B)), a);
                     }
+                // The filter's own default is a gamma of 1, which changes nothing.
+                c.Reset();
+                var loaded = Pictures.Pixels(c.Image);
+                Assert.True(Pictures.Same(loaded, Pictures.Pixels(c.Filter(FilterStyle.GammaAdjust))));
             }
         }
 
@@ -46,10 +50,14 @@ namespace PhotoController.Tests
         {
             using (var c = Pictures.Load(Pictures.Quadrants()))
             {
-                var corner = Pictures.Pixels(c.Image)[Pictures.Size - 1, Pictures.Size - 1];
+                var before = Pictures.Pixels(c.Image);
+                var corner = before[Pictures.Size - 1, Pictures.Size - 1];
                 var shear = new ShearFilter();
                 shear.HorizontalAngle = 30;
-                Assert.Equal(0, Pictures.Pixels(c.Filter(shear))[Pictures.Size - 1, Pictures.Size - 1].A);
+                var sheared = Pictures.Pixels(c.Filter(shear));
+                Assert.Equal(0, sheared[Pictures.Size - 1, Pictures.Size - 1].A);
+                // 30 degrees shears by sin 30° = 0.5, so row 20 samples 10 pixels to the right.
+                Assert.Equal(before[55, 20], sheared[45, 20]);
 
                 c.Reset();
                 shear.EdgeType = EdgeType.Clamp;
@@ -166,11 +174,24 @@ namespace PhotoController.Tests
                 c.Reset();
                 Assert.Equal(93, Pictures.Pixels(c.Filter(FilterStyle.Grey))[5, 5].R);
 
-                // Solarize inverts a colour whose red byte is under 128 and keeps the others opaque.
+                // Solarize inverts each channel under 128 on its own and keeps alpha.
                 c.Reset();
                 var solarized = Pictures.Pixels(c.Filter(FilterStyle.Solarize));
-                Assert.Equal(Color.FromArgb(255, 225, 165, 35), solarized[100, 5]);
-                Assert.Equal(before[5, 5], solarized[5, 5]);
+                Assert.Equal(Color.FromArgb(255, 225, 165, 220), solarized[100, 5]);
+                Assert.Equal(Color.FromArgb(255, 200, 215, 215), solarized[5, 5]);
+            }
+        }
+
+        [Fact]
+        public void SphereAndShakeDefaultsSampleInsideThePicture()
+        {
+            using (var c = Pictures.Load(Pictures.Quadrants()))
+            {
+                foreach (var p in Pictures.Pixels(c.Filter(FilterStyle.Sphere)))
+                    Assert.Equal(255, p.A);
+                c.Reset();
+                // Level 5 moves a pixel by 5% of the grey gradient: about one pixel at the red/blue edge.
+                Assert.Equal(255, Pictures.Pixels(c.Filter(FilterStyle.Shake))[59, 30].A);
             }
         }
 

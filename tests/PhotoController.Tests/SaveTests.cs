@@ -74,10 +74,15 @@ namespace PhotoController.Tests
                 c.Save(tif, CompressionType.CompressionLZW);
                 using (var j = Image.FromFile(jpg)) Assert.Equal(ImageFormat.Jpeg, j.RawFormat);
                 using (var t = Image.FromFile(tif)) Assert.Equal(ImageFormat.Tiff, t.RawFormat);
-                // Reopened as File > Open does; libgdiplus reads both files as 0 dpi.
+                // Reopened as File > Open does, and from a stream; libgdiplus reads both files as 0 dpi.
                 foreach (string path in new[] { jpg, tif })
+                {
                     using (var reopened = new Controller(path))
                         Assert.Equal(new Size(Pictures.Size, Pictures.Size), new Size(reopened.Width, reopened.Height));
+                    using (var stream = File.OpenRead(path))
+                    using (var fromStream = new Controller(stream))
+                        Assert.Equal(new Size(Pictures.Size, Pictures.Size), new Size(fromStream.Width, fromStream.Height));
+                }
                 Assert.Throws<PhotoControllerException>(() => c.Save(Path.Combine(dir, "a.png"), 80));
             }
         }

@@ -6,16 +6,17 @@ using System.Drawing.Drawing2D;
 namespace IXVONO.PhotoController.Border
 {
     /// <summary>
-    /// Marks that a second comb pass is pending and records the brush length it needs.
+    /// Marks that a second comb pass is pending and records the comb brush and its length.
     /// </summary>
     internal struct BorderBrushFlag
     {
         public bool Created;
         public int BrushLength;
+        public Brush Brush;
 
         public BorderBrushFlag(bool created, int length)
         {
-            this.Created = created; this.BrushLength = length;
+            this.Created = created; this.BrushLength = length; this.Brush = null;
         }
     }
 
@@ -48,9 +49,10 @@ namespace IXVONO.PhotoController.Border
         {
             DrawBorderWithBrush(builder.Brush);
 
-            // CombFlag is static on BorderBuilder, so it is shared by every instance.
+            // CombFlag is static on BorderBuilder, so it is shared by every instance. The pass
+            // runs only when the builder draws with the comb brush that set it, and
             // ApplySecondComb clears it so the pass runs once.
-            if (BorderBuilder.CombFlag.Created == true)
+            if (BorderBuilder.CombFlag.Created == true && BorderBuilder.CombFlag.Brush == this.builder.Brush)
             {
                 ApplySecondComb();
             }
@@ -87,16 +89,19 @@ namespace IXVONO.PhotoController.Border
             }
 
             PathGradientBrush newBrush = new PathGradientBrush(surroundPoints, WrapMode.Tile);
-            // builder.Brush must be a PathGradientBrush, or this cast throws InvalidCastException.
+            // builder.Brush is the comb brush, a PathGradientBrush, as Apply has checked.
             PathGradientBrush pgBrush = (PathGradientBrush)this.builder.Brush;
             newBrush.CenterColor = pgBrush.CenterColor;
             newBrush.SurroundColors = pgBrush.SurroundColors;
-            newBrush.Blend = pgBrush.Blend;
+            // A brush with no blend of its own reports a single factor, which cannot be set back.
+            if (pgBrush.Blend.Factors.Length > 1)
+                newBrush.Blend = pgBrush.Blend;
             newBrush.FocusScales = pgBrush.FocusScales;
             // This overrides the Tile mode passed to the constructor.
             newBrush.WrapMode = pgBrush.WrapMode;
 
             this.DrawBorderWithBrush(newBrush, this.builder.Length * 2);
+            newBrush.Dispose();
 
             BorderBuilder.CombFlag.Created = false;
         }

@@ -123,6 +123,7 @@ namespace IXVONO.PhotoController.Border
 			path.AddEllipse(new Rectangle(0,0,brushLength,brushLength));//圆形图案
 
 			PathGradientBrush brush = new PathGradientBrush(path);
+			path.Dispose();
 			
 			brush.WrapMode = WrapMode.Tile;//平铺笔刷
 			
@@ -141,6 +142,7 @@ namespace IXVONO.PhotoController.Border
 			path.AddArc(0,0,brushLength*2,brushLength*2,0,180);//半圆型
 
 			PathGradientBrush brush = new PathGradientBrush (path);
+			path.Dispose();
 			
 			brush.WrapMode = WrapMode.Tile ;//平铺笔刷
 			
@@ -160,8 +162,8 @@ namespace IXVONO.PhotoController.Border
 			
 			CombFlag.Created = true;
 
-			// Math.Sign of a positive value is 1, so radius equals brushLength.
-			float radius = (float)brushLength * (float)Math.Sign (Math.PI / 3);//利用圆半径的长度控制画笔的长度
+			// radius is the height of a hexagon with side brushLength, as in the second comb pass.
+			float radius = (float)brushLength * (float)Math.Sin (Math.PI / 3);//利用圆半径的长度控制画笔的长度
 
 			PointF[] pt = new PointF[10]{//定义画笔形状
 											 new PointF(brushLength,0),
@@ -177,6 +179,7 @@ namespace IXVONO.PhotoController.Border
 					};
 
 			PathGradientBrush brush = new PathGradientBrush(pt,WrapMode.Tile);//平铺笔刷
+			CombFlag.Brush = brush;
 
 		    return brush;
 		}
@@ -194,6 +197,7 @@ namespace IXVONO.PhotoController.Border
 			path.AddEllipse(halfLength,halfLength,brushLength,brushLength);//光晕图案
 			
 			PathGradientBrush brush = new PathGradientBrush (path);
+			path.Dispose();
 			
 			brush.WrapMode = WrapMode.Tile ;//平铺笔刷
 			
@@ -220,8 +224,10 @@ namespace IXVONO.PhotoController.Border
 			matrix.Rotate (45);//将矩形变换为菱形
 			
 			path.Transform (matrix);//进行线性操作
+			matrix.Dispose();
 
 			PathGradientBrush brush = new PathGradientBrush (path);
+			path.Dispose();
 			
 			brush.WrapMode = WrapMode.Tile ;//平铺笔刷
 
@@ -252,6 +258,7 @@ namespace IXVONO.PhotoController.Border
 			GraphicsPath path = new GraphicsPath(pt,types);
 
 			PathGradientBrush brush = new PathGradientBrush(path);
+			path.Dispose();
 			
 			brush.WrapMode = WrapMode.Tile;//平铺笔刷
 
@@ -289,6 +296,7 @@ namespace IXVONO.PhotoController.Border
 			path.AddBeziers (pt);
 
 			PathGradientBrush brush = new PathGradientBrush (path);
+			path.Dispose();
 			
 			brush.WrapMode = WrapMode.Tile ;//平铺笔刷
 
@@ -309,6 +317,7 @@ namespace IXVONO.PhotoController.Border
 			path.AddRectangle (rect);
 
 			PathGradientBrush brush = new PathGradientBrush (path);
+			path.Dispose();
 			
 			brush.WrapMode = WrapMode.Tile ;//平铺笔刷
 

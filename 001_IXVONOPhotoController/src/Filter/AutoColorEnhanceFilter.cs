@@ -47,9 +47,8 @@ namespace IXVONO.PhotoController.Filter
                 }
                 if (NeedUpdatePercentage)
                 {
-                    // Progress is measured against maxy, not the row count, so it starts above 0
-                    // when the area does not begin at the top.
-                    int per = (int)((yy / (maxy * 1.0)) * 100.0);
+                    // Progress is the rows done out of the row count.
+                    int per = (int)(((yy - miny + 1) / ((maxy - miny) * 1.0)) * 100.0);
                     UpdatePercentage(per);
                 }
             }

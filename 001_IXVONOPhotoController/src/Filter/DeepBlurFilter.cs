@@ -31,20 +31,16 @@ namespace IXVONO.PhotoController.Filter
             PixelData* np2;
             PixelData* np3;
             System.Drawing.Rectangle rect = DrawArea;
-            // maxx and maxy come from Width and Height rather than Right and Bottom, so they match
-            // only when DrawArea starts at 0,0.
-            maxx = rect.Width;
+            maxx = rect.Right;
             rect = DrawArea;
-            maxy = rect.Height;
+            maxy = rect.Bottom;
             minx = DrawArea.X;
             miny = DrawArea.Y;
             for (int i = 0; i <= count; i++)
             {
                 for (int y = miny; y < maxy; ++y)
                 {
-                    // The row pointer starts at column 0 while x starts at minx; the pointer and x
-                    // line up only when minx is 0.
-                    pixel = getDestPixel(0, y);
+                    pixel = getDestPixel(minx, y);
                     for (int x = minx; x < maxx; ++x)
                     {
                         
@@ -116,8 +112,8 @@ namespace IXVONO.PhotoController.Filter
                 }				
                 if (NeedUpdatePercentage)
                 {
-                    // When count is 0, this divides 0 by 0.0 and gives NaN.
-                    int per = (int)(((i) / (count * 1.0)) * 100.0);
+                    // When count is 0, the one pass is the whole work.
+                    int per = count == 0 ? 100 : (int)(((i) / (count * 1.0)) * 100.0);
                     UpdatePercentage(per);
                 }
             }

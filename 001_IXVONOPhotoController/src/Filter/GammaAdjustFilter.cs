@@ -10,10 +10,11 @@ namespace IXVONO.PhotoController.Filter
     {
         /// <summary>
         /// Gamma values outside 0.2..5 are ignored by the setters, so the previous value stays.
+        /// The default of 1 leaves every channel as it is.
         /// </summary>
-        private double _redGamma = 0.2;
-        private double _greenGamma = 0.2;
-        private double _blueGamma = 0.2;
+        private double _redGamma = 1.0;
+        private double _greenGamma = 1.0;
+        private double _blueGamma = 1.0;
         private byte[] redGamma = new byte[256];
         private byte[] greenGamma = new byte[256];
         private byte[] blueGamma = new byte[256];

@@ -35,8 +35,8 @@ namespace IXVONO.PhotoController.Filter
 
                 if (NeedUpdatePercentage)
                 {
-                    // When count is 0, this divides 0 by 0.0 and gives NaN, as in SmoothFilter.
-                    int per = (int)(((count - i) / (count * 1.0)) * 100.0);
+                    // When count is 0, the one pass is the whole work, as in SmoothFilter.
+                    int per = count == 0 ? 100 : (int)(((count - i) / (count * 1.0)) * 100.0);
                     UpdatePercentage(per);
                 }
             }	

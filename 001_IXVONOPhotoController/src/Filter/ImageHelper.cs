@@ -61,12 +61,13 @@ namespace IXVONO.PhotoController.Filter
 
             unsafe
             {
-                byte* p = (byte*)(void*)Scan0;
-                byte* pSrc = (byte*)(void*)SrcScan0;
+                // Both pointers start at the draw area's top-left pixel.
+                byte* p = (byte*)(void*)Scan0 + drawArea.Y * stride + drawArea.X * sizeof(PixelData);
+                byte* pSrc = (byte*)(void*)SrcScan0 + drawArea.Y * stride + drawArea.X * sizeof(PixelData);
 
-                // Bytes left over at the end of each row once the pixels are walked (two short of
-                // the width), so both pointers land on the next row start.
-                int nOffset = stride - (b.Width - 2) * sizeof(PixelData);
+                // Bytes left over in each row once the draw area's pixels are walked (two short of
+                // its width), so both pointers land on the area's next row.
+                int nOffset = stride - (drawArea.Width - 2) * sizeof(PixelData);
 
                 int nPixel = 0;
                 // Both loops stop two short of Bottom and Right because the kernel reads two rows
@@ -123,10 +124,9 @@ namespace IXVONO.PhotoController.Filter
                     p += nOffset;
                     pSrc += nOffset;
 
-                    // The percentage is y relative to drawArea.Bottom - 2, so a draw area starting
-                    // below row 0 reports a first value above zero.
+                    // The percentage counts the rows done out of the drawArea.Height - 2 rows walked.
                     if (handler != null)
-                        handler((int)((y / (double)(drawArea.Bottom - 2)) * 100.0));
+                        handler((int)(((y - drawArea.Y + 1) / (double)(drawArea.Height - 2)) * 100.0));
                 }
             }
 

@@ -151,10 +151,14 @@ namespace IXVONO.PhotoController.Filter
          */
         public static float perlinNoise(float x, float y)
         {
-            if (start)
+            // The tables are built once, under a lock, before any caller reads them.
+            lock (p)
             {
-                start = false;
-                init();
+                if (start)
+                {
+                    init();
+                    start = false;
+                }
             }
 
             int bx0, bx1, by0, by1, b00, b10, b01, b11;

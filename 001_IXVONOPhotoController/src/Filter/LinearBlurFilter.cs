@@ -180,7 +180,7 @@ namespace IXVONO.PhotoController.Filter
                 }
                 if (NeedUpdatePercentage)
                 {
-                    int per = (int)(((y) / (maxy * 1.0)) * 100.0);
+                    int per = (int)(((y - sy + 1) / ((maxy - sy) * 1.0)) * 100.0);
                     UpdatePercentage(per);
                 }
             }           

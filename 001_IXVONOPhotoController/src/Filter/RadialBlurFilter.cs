@@ -153,9 +153,8 @@ namespace IXVONO.PhotoController.Filter
 
 				if (NeedUpdatePercentage)
 				{
-					// Percentage is measured against the bottom edge, not the DrawArea height, so
-					// it does not start at zero when Top is above zero.
-					int percentage = (int)((y / (double)y2) * 100);
+					// Percentage is the rows done out of the DrawArea height.
+					int percentage = (int)(((y - y1 + 1) / (double)(y2 - y1)) * 100);
 					UpdatePercentage(percentage);
 				}
 			}

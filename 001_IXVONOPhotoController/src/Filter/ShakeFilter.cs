@@ -7,7 +7,7 @@ namespace IXVONO.PhotoController.Filter
 	/// </summary>
 	public sealed class ShakeFilter : BaseOffsetFilter
     {
-        private float level = 5;
+        private float level = 0.05f;
         private int[] xmap = null;
         private int[] ymap = null;
         private int dw, dh;

@@ -17,7 +17,7 @@ namespace IXVONO.PhotoController.Filter
             get { return this._xangle * 30; }
             set 
             {
-                // The public angle is divided by 30 before Sin is taken, so 90 becomes 3 radians.
+                // The public angle in degrees is kept divided by 30; init turns it into radians.
                 this._xangle = value / 30f;
                 this.init();
             }
@@ -49,9 +49,9 @@ namespace IXVONO.PhotoController.Filter
         private void init()
         {
             // Shear factors are cached here on every angle change, so transform never recomputes
-            // them.
-            this._shx = (float)Math.Sin(this._xangle);
-            this._shy = (float)Math.Sin(this._yangle); 
+            // them. 30 degrees are PI / 6 radians.
+            this._shx = (float)Math.Sin(this._xangle * Math.PI / 6);
+            this._shy = (float)Math.Sin(this._yangle * Math.PI / 6); 
         }
 
 		/// <summary>转换坐标</summary>

@@ -50,9 +50,8 @@ namespace IXVONO.PhotoController.Filter
 
                 if (NeedUpdatePercentage)
                 {
-                    // When count is 0, this divides 0 by 0.0 and gives NaN, so the progress value
-                    // is undefined.
-                    int per = (int)(((count - i) / (count * 1.0)) * 100.0);
+                    // When count is 0, the one pass is the whole work.
+                    int per = count == 0 ? 100 : (int)(((count - i) / (count * 1.0)) * 100.0);
                     UpdatePercentage(per);
                 }
             }

@@ -17,19 +17,22 @@ namespace IXVONO.PhotoController.Filter
         private readonly int MAX_Z;
         public SolarizeFilter()
         {
-            // Packed ARGB of white with zero alpha, 0x00FFFFFF, used as the upper bound for the
-            // inversion.
-            MAX_Z = Color.FromArgb(0, 255, 255, 255).ToArgb();
+            // The largest channel value, used as the upper bound for the inversion.
+            MAX_Z = 255;
         }
         protected override void transformColor(Color oldColor, out Color newColor)
         {
-            // Works on the packed RGB value without its alpha byte, so the level subtracts from
-            // the blue byte and can borrow into green and red; the source alpha is kept.
-            int ret = (oldColor.ToArgb() & MAX_Z) - level;
-            // Values below half of MAX_Z are reflected around MAX_Z; values above are kept as they
-            // are.
-            int value = (ret < MAX_Z / 2.0) ? (MAX_Z - ret) : ret;
-            newColor = Color.FromArgb(oldColor.A, Color.FromArgb(value));
+            // Red, green and blue are solarized each on its own; the source alpha is kept.
+            int[] channels = new int[] { oldColor.R, oldColor.G, oldColor.B };
+            for (int i = 0; i < channels.Length; i++)
+            {
+                int ret = channels[i] - level;
+                // Values below half of MAX_Z are reflected around MAX_Z; values above are kept as
+                // they are.
+                int value = (ret < MAX_Z / 2.0) ? (MAX_Z - ret) : ret;
+                channels[i] = Helper.IntToByte(value);
+            }
+            newColor = Color.FromArgb(oldColor.A, channels[0], channels[1], channels[2]);
         }
         public override string ToString()
         {

@@ -16,7 +16,8 @@ namespace IXVONO.PhotoController.Filter
 
 		private float icentreX;
 		private float icentreY;
-		private float rRefraction = 1.5f;
+		// 1 / _protrusion, as the Zoom setter keeps it.
+		private float rRefraction = 1 / 1.5f;
 		private float a;
 		private float b;
 		private float a2;

@@ -140,7 +140,7 @@ namespace IXVONO.PhotoController.Filter
 
 				if (NeedUpdatePercentage)
 				{
-					int percentage = (int)((y / (double)y2) * 100);
+					int percentage = (int)(((y - y1 + 1) / (double)(y2 - y1)) * 100);
 					UpdatePercentage(percentage);
 				}
 			}
