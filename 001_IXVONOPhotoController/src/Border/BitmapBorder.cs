@@ -94,8 +94,9 @@ namespace IXVONO.PhotoController.Border
             newBrush.CenterColor = pgBrush.CenterColor;
             newBrush.SurroundColors = pgBrush.SurroundColors;
             // A brush with no blend of its own reports a single factor, which cannot be set back.
-            if (pgBrush.Blend.Factors.Length > 1)
-                newBrush.Blend = pgBrush.Blend;
+            Blend blend = pgBrush.Blend;
+            if (blend.Factors.Length > 1)
+                newBrush.Blend = blend;
             newBrush.FocusScales = pgBrush.FocusScales;
             // This overrides the Tile mode passed to the constructor.
             newBrush.WrapMode = pgBrush.WrapMode;

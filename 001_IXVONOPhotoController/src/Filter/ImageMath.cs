@@ -30,7 +30,7 @@ namespace IXVONO.PhotoController.Filter
         private static float[][] g3 = new float[B + B + 2][];
         private static float[][] g2 = new float[B + B + 2][];
         private static float[] g1 = new float[B + B + 2];
-        private static bool start = true;
+        private static volatile bool start = true;
         private static Random rand = new Random();
 
         private ImageMath()
@@ -151,13 +151,17 @@ namespace IXVONO.PhotoController.Filter
          */
         public static float perlinNoise(float x, float y)
         {
-            // The tables are built once, under a lock, before any caller reads them.
-            lock (p)
+            // The tables are built once, under a lock, before any caller reads them; start is
+            // cleared only after init, so later calls skip the lock.
+            if (start)
             {
-                if (start)
+                lock (p)
                 {
-                    init();
-                    start = false;
+                    if (start)
+                    {
+                        init();
+                        start = false;
+                    }
                 }
             }
 

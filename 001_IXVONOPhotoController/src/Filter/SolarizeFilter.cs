@@ -23,16 +23,15 @@ namespace IXVONO.PhotoController.Filter
         protected override void transformColor(Color oldColor, out Color newColor)
         {
             // Red, green and blue are solarized each on its own; the source alpha is kept.
-            int[] channels = new int[] { oldColor.R, oldColor.G, oldColor.B };
-            for (int i = 0; i < channels.Length; i++)
-            {
-                int ret = channels[i] - level;
-                // Values below half of MAX_Z are reflected around MAX_Z; values above are kept as
-                // they are.
-                int value = (ret < MAX_Z / 2.0) ? (MAX_Z - ret) : ret;
-                channels[i] = Helper.IntToByte(value);
-            }
-            newColor = Color.FromArgb(oldColor.A, channels[0], channels[1], channels[2]);
+            newColor = Color.FromArgb(oldColor.A, solarize(oldColor.R), solarize(oldColor.G), solarize(oldColor.B));
+        }
+        private int solarize(int channel)
+        {
+            int ret = channel - level;
+            // Values below half of MAX_Z are reflected around MAX_Z; values above are kept as they
+            // are.
+            int value = (ret < MAX_Z / 2.0) ? (MAX_Z - ret) : ret;
+            return Helper.IntToByte(value);
         }
         public override string ToString()
         {
