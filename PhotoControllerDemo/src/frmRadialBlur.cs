@@ -100,7 +100,7 @@ namespace PhotoControllerDemo
 			this.trackCentreX.TabIndex = 26;
 			this.trackCentreX.TickFrequency = 10;
 			this.trackCentreX.Value = 50;
-			this.trackCentreX.Scroll += new System.EventHandler(this.trackBar1_Scroll);
+			this.trackCentreX.Scroll += new System.EventHandler(this.trackCentreX_Scroll);
 			//
 			//trackCentreY
 			//
@@ -111,7 +111,7 @@ namespace PhotoControllerDemo
 			this.trackCentreY.TabIndex = 27;
 			this.trackCentreY.TickFrequency = 10;
 			this.trackCentreY.Value = 50;
-			this.trackCentreY.Scroll += new System.EventHandler(this.trackBar2_Scroll);
+			this.trackCentreY.Scroll += new System.EventHandler(this.trackCentreY_Scroll);
 			//
 			//labCentreY
 			//
@@ -163,12 +163,12 @@ namespace PhotoControllerDemo
 
 		}
 
-		private void trackBar1_Scroll(System.Object sender, System.EventArgs e)
+		private void trackCentreX_Scroll(System.Object sender, System.EventArgs e)
 		{
 			labCentreX.Text = "CentreX - " + trackCentreX.Value;
 		}
 
-		private void trackBar2_Scroll(System.Object sender, System.EventArgs e)
+		private void trackCentreY_Scroll(System.Object sender, System.EventArgs e)
 		{
 			labCentreY.Text = "CentreY - " + trackCentreY.Value;
 		}
