@@ -540,9 +540,9 @@ namespace IXVONO.PhotoController
             // both sides. Example: 800x600 at 96 dpi is 8.33x6.25 in; in a 400x400 box the factor
             // is min(48, 64) = 48, giving 400x300.
             Rectangle bounds = new Rectangle(0, 0, width, height);
-            SizeF newSize = new SizeF((float)oldImage.Width / (float)oldImage.HorizontalResolution,
-             (float)oldImage.Height / (float)oldImage.VerticalResolution);
-            float fScalingFactor = Math.Min((float)bounds.Width / (float)newSize.Width, (float)bounds.Height / (float)newSize.Height);
+            SizeF newSize = new SizeF(oldImage.Width / oldImage.HorizontalResolution,
+             oldImage.Height / oldImage.VerticalResolution);
+            float fScalingFactor = Math.Min(bounds.Width / newSize.Width, bounds.Height / newSize.Height);
             newSize.Width *= fScalingFactor;
             newSize.Height *= fScalingFactor;
             // Casting truncates, so a side can come out one pixel short of the box.
@@ -668,8 +668,8 @@ namespace IXVONO.PhotoController
             int height = Height;
 
             // c is the sine and d the cosine of the angle, converted from degrees.
-            double c = (double)(Math.Sin((double)angle * Math.PI / 180));
-            double d = (double)(Math.Cos((double)angle * Math.PI / 180));
+            double c = Math.Sin(angle * Math.PI / 180);
+            double d = Math.Cos(angle * Math.PI / 180);
 
             // w is the rotated height and h the rotated width, which is why BuildSameImage gets
             // (h, w). Example: 200x100 at 30° (sin 0.5, cos 0.866) gives w = 100 + 86.6 → 187 and
@@ -865,10 +865,9 @@ namespace IXVONO.PhotoController
             Graphics gx = Graphics.FromImage(newBitmap);
             gx.Clear(background);
             this.InitGraphics(ref gx);
-            Point point1 = new Point(x, y);
             // (x, y) is where the old top-left corner lands on the new canvas; negative values cut
             // off the left or top.
-            gx.DrawImage(oldImage, point1.X, point1.Y, imageRect(), GraphicsUnit.Pixel);
+            gx.DrawImage(oldImage, x, y, imageRect(), GraphicsUnit.Pixel);
             oldImage.Dispose();
             oldImage = (Image)newBitmap.Clone();
             gx.Dispose();
@@ -1089,9 +1088,9 @@ namespace IXVONO.PhotoController
         {
             // Each channel is multiplied by its component divided by 255, and alpha is kept.
             // Example: (255, 128, 0) keeps red, scales green by about 0.5 and removes blue.
-            float r = (float)System.Convert.ToDouble(color.R) / 255;
-            float g = (float)System.Convert.ToDouble(color.G) / 255;
-            float b = (float)System.Convert.ToDouble(color.B) / 255;
+            float r = color.R / 255f;
+            float g = color.G / 255f;
+            float b = color.B / 255f;
             float[][] mv = {
 						   new float[] {r, 0, 0, 0, 0},
 						   new float[] {0, g, 0, 0, 0},

@@ -57,17 +57,13 @@ namespace IXVONO.PhotoController
 			Point size = PixelSize(bitmapFeathering);
 			int width = calWidth(bitmapFeathering);
 
-			IntPtr ipBackground = dataBackground.Scan0;
-			byte* pBackground = (byte*)ipBackground.ToPointer();
+			byte* pBackground = (byte*)dataBackground.Scan0.ToPointer();
 
-			IntPtr ipForeground = dataForeground.Scan0;
-			byte* pForeground = (byte*)ipForeground.ToPointer();
+			byte* pForeground = (byte*)dataForeground.Scan0.ToPointer();
 
-			IntPtr ipMask = dataMask.Scan0;
-			byte* pMask = (byte*)ipMask.ToPointer();
+			byte* pMask = (byte*)dataMask.Scan0.ToPointer();
 
-			IntPtr ipFeathering = dataFeathering.Scan0;
-			byte* pFeathering = (byte*)ipFeathering.ToPointer();
+			byte* pFeathering = (byte*)dataFeathering.Scan0.ToPointer();
 
 			for(int y = 0; y < size.Y; ++y)
 			{

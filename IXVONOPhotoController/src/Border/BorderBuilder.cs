@@ -163,7 +163,7 @@ namespace IXVONO.PhotoController.Border
 			CombFlag.Created = true;
 
 			// radius is the height of a hexagon with side brushLength, as in the second comb pass.
-			float radius = (float)brushLength * (float)Math.Sin (Math.PI / 3);//利用圆半径的长度控制画笔的长度
+			float radius = brushLength * (float)Math.Sin (Math.PI / 3);//利用圆半径的长度控制画笔的长度
 
 			PointF[] pt = new PointF[10]{//定义画笔形状
 											 new PointF(brushLength,0),

@@ -30,10 +30,8 @@ namespace IXVONO.PhotoController.Filter
             PixelData* np1;
             PixelData* np2;
             PixelData* np3;
-            System.Drawing.Rectangle rect = DrawArea;
-            maxx = rect.Right;
-            rect = DrawArea;
-            maxy = rect.Bottom;
+            maxx = DrawArea.Right;
+            maxy = DrawArea.Bottom;
             minx = DrawArea.X;
             miny = DrawArea.Y;
             for (int i = 0; i <= count; i++)

@@ -23,10 +23,10 @@ namespace IXVONO.PhotoController.Filter
             byte halfLevel = (byte)System.Math.Floor(level / 2.0);
 
             randi = (RandomProvider.Next(0, level) - halfLevel);
-            new_x = ((x + randi) > DrawArea.Left) && ((x + randi) <= DrawArea.Right) ? new_x = (x + randi) : x;
+            new_x = ((x + randi) > DrawArea.Left) && ((x + randi) <= DrawArea.Right) ? (x + randi) : x;
 
             randi = (RandomProvider.Next(0, level) - halfLevel);
-            new_y = ((y + randi) > DrawArea.Top) && ((y + randi) <= DrawArea.Bottom) ? new_y = (y + randi) : y;
+            new_y = ((y + randi) > DrawArea.Top) && ((y + randi) <= DrawArea.Bottom) ? (y + randi) : y;
         }
 
         public override string ToString()

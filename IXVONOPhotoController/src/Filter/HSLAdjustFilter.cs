@@ -93,9 +93,9 @@ namespace IXVONO.PhotoController.Filter
             float hue = 0;
             float saturation = 0;
             float luminance = 0;
-            float r = (float)oldColor.R / 255.0F;
-            float g = (float)oldColor.G / 255.0F;
-            float b = (float)oldColor.B / 255.0F;
+            float r = oldColor.R / 255.0F;
+            float g = oldColor.G / 255.0F;
+            float b = oldColor.B / 255.0F;
             ImageMath.RGBtoHSL(r, g, b, ref hue, ref saturation, ref luminance);
             // A NaN hue is left unshifted, since adding an offset to it would still give NaN.
             if (!float.IsNaN(hue))

@@ -16,8 +16,7 @@ namespace IXVONO.PhotoController.Filter
         public static int brightness(Int32 ARGB)
         {
             System.Drawing.Color c = System.Drawing.Color.FromArgb(ARGB);
-            int iBrightness = (c.R + c.G + c.B) / 3;
-            return iBrightness;
+            return (c.R + c.G + c.B) / 3;
         }
 
         /// <param name="b">The image to process</param>
@@ -62,8 +61,8 @@ namespace IXVONO.PhotoController.Filter
             unsafe
             {
                 // Both pointers start at the draw area's top-left pixel.
-                byte* p = (byte*)(void*)Scan0 + drawArea.Y * stride + drawArea.X * sizeof(PixelData);
-                byte* pSrc = (byte*)(void*)SrcScan0 + drawArea.Y * stride + drawArea.X * sizeof(PixelData);
+                byte* p = (byte*)Scan0 + drawArea.Y * stride + drawArea.X * sizeof(PixelData);
+                byte* pSrc = (byte*)SrcScan0 + drawArea.Y * stride + drawArea.X * sizeof(PixelData);
 
                 // Bytes left over in each row once the draw area's pixels are walked (two short of
                 // its width), so both pointers land on the area's next row.
@@ -81,9 +80,9 @@ namespace IXVONO.PhotoController.Filter
                         // four per pixel. So +2, +6 and +10 are the red bytes of three adjacent
                         // pixels, and +1/+5/+9 and +0/+4/+8 are green and blue. Alpha is left as
                         // copied.
-                        nPixel = (int)((((*(byte*)(pSrc + 2)) * m.TopLeft) +
-                            ((*(byte*)(pSrc + 6)) * m.TopMid) +
-                            ((*(byte*)(pSrc + 10)) * m.TopRight) +
+                        nPixel = (int)((((*(pSrc + 2)) * m.TopLeft) +
+                            ((*(pSrc + 6)) * m.TopMid) +
+                            ((*(pSrc + 10)) * m.TopRight) +
                             (pSrc[2 + stride] * m.MidLeft) +
                             (pSrc[6 + stride] * m.Pixel) +
                             (pSrc[10 + stride] * m.MidRight) +
@@ -93,9 +92,9 @@ namespace IXVONO.PhotoController.Filter
 
                         p[6 + stride] = Helper.IntToByte(nPixel);
 
-                        nPixel = (int)((((*(byte*)(pSrc + 1)) * m.TopLeft) +
-                            ((*(byte*)(pSrc + 5)) * m.TopMid) +
-                            ((*(byte*)(pSrc + 9)) * m.TopRight) +
+                        nPixel = (int)((((*(pSrc + 1)) * m.TopLeft) +
+                            ((*(pSrc + 5)) * m.TopMid) +
+                            ((*(pSrc + 9)) * m.TopRight) +
                             (pSrc[1 + stride] * m.MidLeft) +
                             (pSrc[5 + stride] * m.Pixel) +
                             (pSrc[9 + stride] * m.MidRight) +
@@ -106,8 +105,8 @@ namespace IXVONO.PhotoController.Filter
                         p[5 + stride] = Helper.IntToByte(nPixel);
 
                         nPixel = (int)((((*pSrc) * m.TopLeft) +
-                            ((*(byte*)(pSrc + 4)) * m.TopMid) +
-                            ((*(byte*)(pSrc + 8)) * m.TopRight) +
+                            ((*(pSrc + 4)) * m.TopMid) +
+                            ((*(pSrc + 8)) * m.TopRight) +
                             (pSrc[0 + stride] * m.MidLeft) +
                             (pSrc[4 + stride] * m.Pixel) +
                             (pSrc[8 + stride] * m.MidRight) +

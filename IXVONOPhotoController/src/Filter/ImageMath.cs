@@ -298,12 +298,12 @@ namespace IXVONO.PhotoController.Filter
         { 
             H = float.Epsilon;
             float diff;
-            float pMin = (float)System.Math.Min(R, G);
-                  pMin = (float)System.Math.Min(pMin, B);
-            L = (float)System.Math.Max(R, G);
-            L = (float)System.Math.Max(L, B);
+            float pMin = System.Math.Min(R, G);
+                  pMin = System.Math.Min(pMin, B);
+            L = System.Math.Max(R, G);
+            L = System.Math.Max(L, B);
 
-            diff = (float)L - pMin;
+            diff = L - pMin;
 
             if (L == 0)
             {
@@ -311,7 +311,7 @@ namespace IXVONO.PhotoController.Filter
             }
             else
             {
-                S = (float)diff/(float)L;
+                S = diff/L;
             }
 
             if (S == 0)
@@ -400,9 +400,9 @@ namespace IXVONO.PhotoController.Filter
                 
                 // For example, H = 30, S = 1, L = 1 gives pH 0.5, i 0 and f 0.5. So p = 0 and t =
                 // 0.5, giving RGB (1, 0.5, 0), which reverses the RGBtoHSL example.
-                float p = (float)(L * (1 - S));
-                float q = (float)(L * (1 - S * f));
-                float t = (float)(L * (1 - S * (1 - f)));
+                float p = L * (1 - S);
+                float q = L * (1 - S * f);
+                float t = L * (1 - S * (1 - f));
 
                 switch (i)
                 {
@@ -492,15 +492,15 @@ namespace IXVONO.PhotoController.Filter
                 // calculate hue
                 if (R == max)
                 {
-                    H = (float)(G - B) / delta;
+                    H = (G - B) / delta;
                 }
                 else if (G == max)
                 {
-                    H = 2 + (float)(B - R) / delta;
+                    H = 2 + (B - R) / delta;
                 }
                 else if (B == max)
                 {
-                    H = 4 + (float)(R - G) / delta;
+                    H = 4 + (R - G) / delta;
                 }
 
                 // keeps 0<H<6
@@ -619,7 +619,7 @@ namespace IXVONO.PhotoController.Filter
             quotient *= quotient;
             ++quotient;
             /* Find the square root. Try Math.sqrt */
-            quotient = (double)System.Math.Sqrt(quotient);
+            quotient = System.Math.Sqrt(quotient);
             /* Scale the square root and return */
             return v * quotient;
         }

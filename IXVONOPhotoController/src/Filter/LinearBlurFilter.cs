@@ -85,13 +85,10 @@ namespace IXVONO.PhotoController.Filter
             PixelData* sp;           
             Color color;
             int maxx,maxy;
-            Rectangle rect = DrawArea;
-            sx = rect.Left;
-            sy = rect.Top;
-            rect = DrawArea;
-            maxx = rect.Right;
-            rect = DrawArea;
-            maxy = rect.Bottom;
+            sx = DrawArea.Left;
+            sy = DrawArea.Top;
+            maxx = DrawArea.Right;
+            maxy = DrawArea.Bottom;
             for (int y = sy; y < maxy; ++y)
             {
                 pixel = getDestPixel(sx, y);

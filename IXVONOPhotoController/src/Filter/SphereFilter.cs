@@ -104,7 +104,7 @@ namespace IXVONO.PhotoController.Filter
 				// sqrt is positive strictly inside the ellipse, so the square root below is real.
 				sqrt = 1 - dx2 / this.a2 - dy2 / this.b2;
 				OP = (float)Math.Sqrt(sqrt * (this.a * this.b));
-				distPC = (float)OP*OP;
+				distPC = OP*OP;
 				Theta2 = (float)Math.Acos(dx/Math.Sqrt(dx2+distPC));
 				theta3 = (ImageMath.HALF_PI) - Theta2;
 				rSinTheta1 = (float)Math.Asin(Math.Sin(theta3) * this.rRefraction);

@@ -73,7 +73,7 @@ namespace IXVONO.PhotoController.Filter
             }
 	        else
 	        {
-		        float distance = (float)System.Math.Sqrt((double)distance2);
+		        float distance = (float)System.Math.Sqrt(distance2);
 		        float amount = _amplitude * (float)System.Math.Sin(distance / _wave * ImageMath.TWO_PI - _angle);
 		        // The effect fades linearly to zero at the edge of the circle.
 		        amount *= (level - distance) / level;
