@@ -241,7 +241,7 @@ namespace IXVONO.PhotoController
         /// Only the four TIFF-style schemes map to their own encoder values. Every other
         /// CompressionType, the GIF ones included, becomes CompressionNone.
         /// </summary>
-        private void CtToEv(CompressionType compressionType, out EncoderValue ev)
+        private void CompressionTypeToEncoderValue(CompressionType compressionType, out EncoderValue ev)
         {
             switch (compressionType)
             {
@@ -1246,8 +1246,8 @@ namespace IXVONO.PhotoController
             {
                 System.IO.File.Delete(fileInfo.FullName);
             }
-            System.Drawing.Imaging.Encoder encoder = System.Drawing.Imaging.Encoder.Compression;
-            System.Drawing.Imaging.Encoder Enc = System.Drawing.Imaging.Encoder.Quality;
+            System.Drawing.Imaging.Encoder compressionEncoder = System.Drawing.Imaging.Encoder.Compression;
+            System.Drawing.Imaging.Encoder qualityEncoder = System.Drawing.Imaging.Encoder.Quality;
             string mimeType = "image/jpeg";
             // Any format not listed keeps the image/jpeg default.
             switch (photoFormat)
@@ -1312,13 +1312,13 @@ namespace IXVONO.PhotoController
 
             // CompressionNone is still sent as an explicit compression parameter. Both parameters
             // go to whichever encoder GetEncoderInfo found for the MIME type.
-            EncoderValue CompressionTypev;
-            CtToEv(compressionType, out CompressionTypev);
+            EncoderValue compressionValue;
+            CompressionTypeToEncoderValue(compressionType, out compressionValue);
             ImageCodecInfo CodecInfo = this.GetEncoderInfo(mimeType);
             EncoderParameters EncParams = new EncoderParameters(2);
-            EncoderParameter CompParam = new EncoderParameter(encoder, (long)CompressionTypev);
+            EncoderParameter CompParam = new EncoderParameter(compressionEncoder, (long)compressionValue);
             EncParams.Param[0] = CompParam;
-            EncoderParameter myEncoderParameter = new EncoderParameter(Enc, (long)quality);
+            EncoderParameter myEncoderParameter = new EncoderParameter(qualityEncoder, (long)quality);
             EncParams.Param[1] = myEncoderParameter;
             oldImage.Save(destFileName, CodecInfo, EncParams);
             myEncoderParameter.Dispose();
@@ -1378,8 +1378,8 @@ namespace IXVONO.PhotoController
             // quantized bitmap. Later edits therefore start from a palette image, which CopyImage
             // promotes back to 32bpp.
             checkDispose();
-            System.Drawing.Imaging.Encoder encoder = System.Drawing.Imaging.Encoder.Compression;
-            System.Drawing.Imaging.Encoder Enc = System.Drawing.Imaging.Encoder.Quality;
+            System.Drawing.Imaging.Encoder compressionEncoder = System.Drawing.Imaging.Encoder.Compression;
+            System.Drawing.Imaging.Encoder qualityEncoder = System.Drawing.Imaging.Encoder.Quality;
             String mimeType = "image/jpeg";
             switch (photoFormat)
             {
@@ -1431,12 +1431,12 @@ namespace IXVONO.PhotoController
             }
 
             ImageCodecInfo CodecInfo = this.GetEncoderInfo(mimeType);
-            EncoderValue CompressionTypev;
-            CtToEv(compressionType, out CompressionTypev);
+            EncoderValue compressionValue;
+            CompressionTypeToEncoderValue(compressionType, out compressionValue);
             EncoderParameters EncParams = new EncoderParameters(2);
-            EncoderParameter CompParam = new EncoderParameter(encoder, (long)CompressionTypev);
+            EncoderParameter CompParam = new EncoderParameter(compressionEncoder, (long)compressionValue);
             EncParams.Param[0] = CompParam;
-            EncoderParameter myEncoderParameter = new EncoderParameter(Enc, (long)quality);
+            EncoderParameter myEncoderParameter = new EncoderParameter(qualityEncoder, (long)quality);
             EncParams.Param[1] = myEncoderParameter;
             MemoryStream newStream = new MemoryStream();
             oldImage.Save(newStream, CodecInfo, EncParams);

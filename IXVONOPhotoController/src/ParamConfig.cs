@@ -25,14 +25,14 @@ namespace IXVONO.PhotoController
         /// </summary>
         private XmlDocument LoadXMLStream()
         {
-            Assembly ass = this.GetType().Assembly;
+            Assembly assembly = this.GetType().Assembly;
             XmlDocument d = new XmlDocument();
-            string[] resources = ass.GetManifestResourceNames();
+            string[] resources = assembly.GetManifestResourceNames();
             foreach (string name in resources)
             {
                 if (name.ToLower().EndsWith(configFile))
                 {
-                    Stream stream = ass.GetManifestResourceStream(name);
+                    Stream stream = assembly.GetManifestResourceStream(name);
                     d.Load(stream);
                     stream.Close();
                     stream.Dispose();

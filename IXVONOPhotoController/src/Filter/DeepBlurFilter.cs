@@ -25,11 +25,11 @@ namespace IXVONO.PhotoController.Filter
             int r, g, b;
             int maxx, maxy, minx, miny;
             PixelData* pixel;
-            int count1;
-            PixelData* np;
-            PixelData* np1;
-            PixelData* np2;
-            PixelData* np3;
+            int samples;
+            PixelData* above;
+            PixelData* below;
+            PixelData* right;
+            PixelData* left;
             maxx = DrawArea.Right;
             maxy = DrawArea.Bottom;
             minx = DrawArea.X;
@@ -42,64 +42,64 @@ namespace IXVONO.PhotoController.Filter
                     for (int x = minx; x < maxx; ++x)
                     {
                         
-                        // count1 counts the centre pixel plus each neighbour inside the limits.
+                        // samples counts the centre pixel plus each neighbour inside the limits.
                         // Edge pixels therefore average over fewer samples.
-                        count1 = 1;
+                        samples = 1;
                         
                         if (y - 1 < 0)
-                            np = null;
+                            above = null;
                         else
-                            np = getDestPixel(x, y - 1);						
+                            above = getDestPixel(x, y - 1);						
                         if (y + 1 >= maxy)
-                            np1 = null;
+                            below = null;
                         else
-                            np1 = getDestPixel(x, y + 1);						
+                            below = getDestPixel(x, y + 1);						
                         if (x + 1 >= maxx)
-                            np2 = null;
+                            right = null;
                         else
-                            np2 = getDestPixel(x + 1, y);						
+                            right = getDestPixel(x + 1, y);						
                         if (x - 1 < 0)
-                            np3 = null;
+                            left = null;
                         else
-                            np3 = getDestPixel(x - 1, y);						
+                            left = getDestPixel(x - 1, y);						
                         if (pixel == null)
                             break;
                         r = pixel->red;
                         g = pixel->green;
                         b = pixel->blue;
-                        if (np != null)
+                        if (above != null)
                         {
-                            r += np->red;
-                            g += np->green;
-                            b += np->blue;
-                            count1++;
+                            r += above->red;
+                            g += above->green;
+                            b += above->blue;
+                            samples++;
                         }
-                        if (np1 != null)
+                        if (below != null)
                         {
-                            r += np1->red;
-                            g += np1->green;
-                            b += np1->blue;
-                            count1++;
+                            r += below->red;
+                            g += below->green;
+                            b += below->blue;
+                            samples++;
                         }
-                        if (np2 != null)
+                        if (right != null)
                         {
-                            r += np2->red;
-                            g += np2->green;
-                            b += np2->blue;
-                            count1++;
+                            r += right->red;
+                            g += right->green;
+                            b += right->blue;
+                            samples++;
                         }
-                        if (np3 != null)
+                        if (left != null)
                         {
-                            r += np3->red;
-                            g += np3->green;
-                            b += np3->blue;
-                            count1++;
+                            r += left->red;
+                            g += left->green;
+                            b += left->blue;
+                            samples++;
                         }
                         // Integer division truncates. For example, a sum of 1021 over 5 samples
                         // gives 204.
-                        r /= count1;
-                        g /= count1;
-                        b /= count1;
+                        r /= samples;
+                        g /= samples;
+                        b /= samples;
 
                         pixel->red = Helper.IntToByte(r);
                         pixel->green = Helper.IntToByte(g);

@@ -15,9 +15,9 @@ namespace IXVONO.PhotoController.Filter
         private double _redGamma = 1.0;
         private double _greenGamma = 1.0;
         private double _blueGamma = 1.0;
-        private byte[] redGamma = new byte[256];
-        private byte[] greenGamma = new byte[256];
-        private byte[] blueGamma = new byte[256];
+        private byte[] redTable = new byte[256];
+        private byte[] greenTable = new byte[256];
+        private byte[] blueTable = new byte[256];
 
         /// <summary>
         /// Ç¬Ér * 256 * 256 * 256
@@ -49,11 +49,11 @@ namespace IXVONO.PhotoController.Filter
             {
                 // Each entry is 255 * (i/255)^(1/gamma), rounded. For example, gamma 2 and i = 64
                 // gives 255 * 0.501 + 0.5, which becomes 128.
-                redGamma[i] = (byte)Math.Min(255, (int)((255.0 *
+                redTable[i] = (byte)Math.Min(255, (int)((255.0 *
                     Math.Pow(i / 255.0, 1.0 / _redGamma)) + 0.5));
-                greenGamma[i] = (byte)Math.Min(255, (int)((255.0 *
+                greenTable[i] = (byte)Math.Min(255, (int)((255.0 *
                     Math.Pow(i / 255.0, 1.0 / _greenGamma)) + 0.5));
-                blueGamma[i] = (byte)Math.Min(255, (int)((255.0 *
+                blueTable[i] = (byte)Math.Min(255, (int)((255.0 *
                     Math.Pow(i / 255.0, 1.0 / _blueGamma)) + 0.5));
             }
             base.ApplyFilter();
@@ -61,8 +61,8 @@ namespace IXVONO.PhotoController.Filter
 
         protected override void transformColor(Color oldColor, out Color newColor)
         {
-            newColor = Color.FromArgb(oldColor.A, redGamma[oldColor.R],
-                greenGamma[oldColor.G], blueGamma[oldColor.B]);
+            newColor = Color.FromArgb(oldColor.A, redTable[oldColor.R],
+                greenTable[oldColor.G], blueTable[oldColor.B]);
         }
         public override string ToString()
         {

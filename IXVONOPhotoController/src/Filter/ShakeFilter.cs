@@ -62,23 +62,23 @@ namespace IXVONO.PhotoController.Filter
             {
                 // Neighbour rows and columns wrap around with modulo, so edge pixels sample the
                 // opposite side.
-                int col1 = ((i + dh - 1) % dh) * dw;
-                int col2 = i * dw;
-                int col3 = ((i + 1) % dh) * dw;
+                int row1 = ((i + dh - 1) % dh) * dw;
+                int row2 = i * dw;
+                int row3 = ((i + 1) % dh) * dw;
                 for (int j = 0; j < dw; j++)
                 {
-                    int row1 = (j + dw - 1) % dw;
-                    int row2 = j;
-                    int row3 = (j + 1) % dw;
+                    int col1 = (j + dw - 1) % dw;
+                    int col2 = j;
+                    int col3 = (j + 1) % dw;
 
                     // Horizontal gradient: left column sum minus right column sum, used as the x
                     // displacement.
-                    xmap[k] = (gray[row1 + col1] + gray[row1 + col2] + gray[row1 + col3]) -
-                        (gray[row3 + col1] + gray[row3 + col2] + gray[row3 + col3]);
+                    xmap[k] = (gray[col1 + row1] + gray[col1 + row2] + gray[col1 + row3]) -
+                        (gray[col3 + row1] + gray[col3 + row2] + gray[col3 + row3]);
                     // Vertical gradient: bottom row sum minus top row sum, used as the y
                     // displacement.
-                    ymap[k] = (gray[row1 + col3] + gray[row2 + col3] + gray[row3 + col3]) -
-                        (gray[row1 + col1] + gray[row2 + col1] + gray[row3 + col1]);
+                    ymap[k] = (gray[col1 + row3] + gray[col2 + row3] + gray[col3 + row3]) -
+                        (gray[col1 + row1] + gray[col2 + row1] + gray[col3 + row1]);
 
                     k++;
 
