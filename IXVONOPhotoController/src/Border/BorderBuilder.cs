@@ -250,9 +250,8 @@ namespace IXVONO.PhotoController.Border
 										 new Point(brushLength*2,halfLength)
 				};
 
-			// Point type 3 is the Bezier segment type in GDI+ path point types.
 			byte[] types = new byte[4]	{//定义连接上述四个点的线条为光滑无缺口的曲线
-											(byte)3,(byte)3,(byte)3,(byte)3
+											(byte)PathPointType.Bezier3,(byte)PathPointType.Bezier3,(byte)PathPointType.Bezier3,(byte)PathPointType.Bezier3
 				};
 
 			GraphicsPath path = new GraphicsPath(pt,types);

@@ -47,9 +47,9 @@ namespace IXVONO.PhotoController.Filter
                     int clr = ClrPixel->ARGB;                    
 
                     // Unpacks red, green and blue from the packed ARGB value; alpha is dropped.
-                    int R = (clr & 16711680) >> 16;
-                    int G = (clr & 65280) >> 8;
-                    int B = clr & 255;
+                    int R = (clr & 0xFF0000) >> 16;
+                    int G = (clr & 0xFF00) >> 8;
+                    int B = clr & 0xFF;
                     // Divides by 8 rather than 3, scaling the grey range down to 0..95.
                     gray[k] = (R + G + B) / 8;
                     k++;
