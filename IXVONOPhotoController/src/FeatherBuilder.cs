@@ -128,7 +128,7 @@ public sealed class FeatherBuilder : IDisposable
 		}
 	}
 	
-	/// <summary>AlphaBitmap构造函数</summary>
+	/// <summary>FeatherBuilder构造函数</summary>
 	/// <param name="width">宽</param>
 	/// <param name="height">高</param>
 	public FeatherBuilder(int width,int height)

@@ -3,7 +3,8 @@ using System.Drawing;
 namespace IXVONO.PhotoController.Filter
 {
     /// <summary>
-    /// é©ìÆêFï‚ê≥
+    /// Enhances colour automatically: the value of every pixel is stretched over the range found
+    /// in the draw area.
     /// </summary>
     public sealed class AutoColorEnhanceFilter : BaseColorFilter
     {

@@ -3,7 +3,7 @@ using System.Drawing;
 namespace IXVONO.PhotoController.Filter
 {
     /// <summary>
-    /// é£ÉuÉçÅ[Éh
+    /// Blurs the image by averaging each pixel with its four neighbours, level / 2 + 1 times.
     /// </summary>
     public sealed class DeepBlurFilter : BaseFilter
     {

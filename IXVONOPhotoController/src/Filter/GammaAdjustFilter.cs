@@ -4,7 +4,7 @@ using System.Drawing;
 namespace IXVONO.PhotoController.Filter
 {
     /// <summary>
-    /// ÉKÉìÉAÉÉÉÑì`ã≠
+    /// Applies its own gamma to each of red, green and blue.
     /// </summary>
     public sealed class GammaAdjustFilter : BaseColorFilter
     {
@@ -20,7 +20,7 @@ namespace IXVONO.PhotoController.Filter
         private byte[] blueTable = new byte[256];
 
         /// <summary>
-        /// Ç¬Ér * 256 * 256 * 256
+        /// The red gamma, 0.2 to 5.
         /// </summary>
         public double RedGamma
         {

@@ -1,7 +1,7 @@
 namespace IXVONO.PhotoController.Filter
 {
     /// <summary>
-    /// åúÉKÉEÉXÌ\Ç©ÇµÅAÉtÉHÅ[ÉJÉX
+    /// Blurs the image with level / 2 + 1 passes of a 3x3 Gaussian kernel.
     /// </summary>
     public sealed class GaussianBlurFilter : BaseFilter
     {

@@ -3,7 +3,7 @@ using System.Drawing;
 namespace IXVONO.PhotoController.Filter
 {
     /// <summary>
-    /// HSL‚π’≤’˚
+    /// Shifts the hue, saturation and lightness of every pixel.
     /// </summary>
     public sealed class HSLAdjustFilter : BaseColorFilter
     {
@@ -12,7 +12,7 @@ namespace IXVONO.PhotoController.Filter
         /// </summary>
         private float _hue;
         /// <summary>
-        /// Hue ÇÃéÊìæÅAê›íË
+        /// Gets or sets the hue offset in degrees.
         /// </summary>
         public float Hue
         {
@@ -37,7 +37,7 @@ namespace IXVONO.PhotoController.Filter
         /// </summary>
         private float _saturation;
         /// <summary>
-        /// Saturation ÇÃéÊìæÅAê›íË
+        /// Gets or sets the saturation offset.
         /// </summary>
         public float Saturation
         {
@@ -63,7 +63,7 @@ namespace IXVONO.PhotoController.Filter
         /// </summary>
         private float _lightness;
         /// <summary>
-        /// Lightness ÇÃéÊìæÅAê›íË
+        /// Gets or sets the lightness offset.
         /// </summary>
         public float Lightness
         {

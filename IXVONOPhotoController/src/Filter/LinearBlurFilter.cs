@@ -4,7 +4,7 @@ using System.Drawing;
 namespace IXVONO.PhotoController.Filter
 {
     /// <summary>
-    /// íºê¸É uÉåÅ[Éh
+    /// Blurs each pixel along a line of Length pixels at Angle degrees.
     /// </summary>
     public sealed class LinearBlurFilter : BaseFilter
     {

@@ -3,12 +3,12 @@ using System.Drawing.Imaging;
 namespace IXVONO.PhotoController.Filter
 {
 	/// <summary>
-	/// 星AぼかしAぼけ
+	/// Smooths the image with level / 4 + 1 passes of a 3x3 box blur.
 	/// </summary>
 	public sealed class SmoothFilter : BaseFilter
 	{
 		/// <summary>
-		/// 5;
+		/// Strength, 0 to 100.
 		/// </summary>
 		private int level = 5;
 		public int Level

@@ -3,7 +3,7 @@ using System.Drawing;
 namespace IXVONO.PhotoController.Filter
 {
     /// <summary>
-    /// åıê¸Ç≥ÇÁÇ∑
+    /// Solarizes the image: channel values below half the range are inverted.
     /// </summary>
     public sealed class SolarizeFilter : BaseColorFilter
     {
