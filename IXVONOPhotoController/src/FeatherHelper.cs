@@ -48,14 +48,14 @@ namespace IXVONO.PhotoController
 
 			Rectangle r = new Rectangle(0, 0, bitmapFeathering.Width, bitmapFeathering.Height);
 			// All four bitmaps are locked as 32bpp ARGB whatever their stored format, so a single
-			// stride from calWidth can address every buffer.
+			// stride from calStride can address every buffer.
 			BitmapData dataFeathering = bitmapFeathering.LockBits(r, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 			BitmapData dataBackground = bitmapBackground.LockBits(r, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 			BitmapData dataForeground = bitmapForeground.LockBits(r, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 			BitmapData dataMask = bitmapMask.LockBits(r, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
 			Point size = PixelSize(bitmapFeathering);
-			int width = calWidth(bitmapFeathering);
+			int stride = calStride(bitmapFeathering);
 
 			byte* pBackground = (byte*)dataBackground.Scan0.ToPointer();
 
@@ -67,10 +67,10 @@ namespace IXVONO.PhotoController
 
 			for(int y = 0; y < size.Y; ++y)
 			{
-				IXVONO.PhotoController.Filter.PixelData* pPixelFeathering = PixelAt(0, y, pFeathering, width);
-				IXVONO.PhotoController.Filter.PixelData* pPixelForeground = PixelAt(0, y, pForeground, width);
-				IXVONO.PhotoController.Filter.PixelData* pPixelBackground = PixelAt(0, y, pBackground, width);
-				IXVONO.PhotoController.Filter.PixelData* pPixelMask = PixelAt(0, y, pMask , width);
+				IXVONO.PhotoController.Filter.PixelData* pPixelFeathering = PixelAt(0, y, pFeathering, stride);
+				IXVONO.PhotoController.Filter.PixelData* pPixelForeground = PixelAt(0, y, pForeground, stride);
+				IXVONO.PhotoController.Filter.PixelData* pPixelBackground = PixelAt(0, y, pBackground, stride);
+				IXVONO.PhotoController.Filter.PixelData* pPixelMask = PixelAt(0, y, pMask , stride);
 				for(int x = 0; x < size.X; ++x)
 				{
 					if((pPixelFeathering == null) || (pPixelBackground == null) || (pPixelMask == null) || (pPixelForeground == null))
@@ -117,23 +117,23 @@ namespace IXVONO.PhotoController
 		/// Row stride is width*sizeof(PixelData), rounded up to a multiple of 4. For a 4-byte
 		/// PixelData this is already aligned, so 10 pixels give 40.
 		/// </summary>
-		internal static unsafe int calWidth(Bitmap bitmap)
+		internal static unsafe int calStride(Bitmap bitmap)
 		{
-			int width;
+			int stride;
 			System.Drawing.GraphicsUnit unit = System.Drawing.GraphicsUnit.Pixel;
 			RectangleF rectF = bitmap.GetBounds(ref unit);
-			width = ((int)rectF.Width) * sizeof(IXVONO.PhotoController.Filter.PixelData);
-			if(width % 4 !=0)
-				width = 4 * (width / 4 + 1);
-			return width;
+			stride = ((int)rectF.Width) * sizeof(IXVONO.PhotoController.Filter.PixelData);
+			if(stride % 4 !=0)
+				stride = 4 * (stride / 4 + 1);
+			return stride;
 		}
 
 		/// <summary>
-		/// Addressing uses the stride computed by calWidth, not BitmapData.Stride.
+		/// Addressing uses the stride computed by calStride, not BitmapData.Stride.
 		/// </summary>
-		internal static unsafe IXVONO.PhotoController.Filter.PixelData* PixelAt(int x, int y, byte* pbase, int width) 
+		internal static unsafe IXVONO.PhotoController.Filter.PixelData* PixelAt(int x, int y, byte* pbase, int stride) 
 		{
-			return (IXVONO.PhotoController.Filter.PixelData*)(pbase + y * width + x * sizeof(IXVONO.PhotoController.Filter.PixelData));
+			return (IXVONO.PhotoController.Filter.PixelData*)(pbase + y * stride + x * sizeof(IXVONO.PhotoController.Filter.PixelData));
 		}
 
 		internal static Point PixelSize(Bitmap bitmap)

@@ -79,7 +79,7 @@ namespace IXVONO.PhotoController.Filter
             int err = dy2 - dx1;
             dx2 = dx1 * 2;
            
-            int sx, sy, i, c, a, r, g, b, length;
+            int sx, sy, i, c, a, r, g, b, meanAlpha;
             PixelData* pixel;
             float xx,yy;
             PixelData* sp;           
@@ -157,9 +157,9 @@ namespace IXVONO.PhotoController.Filter
                     }
                     else if (pixel->alpha > 0)
                     {
-                        length = a / c;
+                        meanAlpha = a / c;
                         // If a / c rounds to 0, the destination pixel is left unchanged.
-                        if (length != 0)
+                        if (meanAlpha != 0)
                         {
                             pixel->red = Helper.IntToByte(r / a);
                             pixel->blue = Helper.IntToByte(b / a);
